@@ -40,6 +40,7 @@ namespace EvreVex.Vcp.Sms
         public VcpSmsSender(IVcpSmsProviderManager smsProviderManager)
         {
             SmsProviderManager = smsProviderManager;
+            ObjectMapperContext = typeof(VcpSmsModule);
         }
 
         public virtual async Task SendAsync(Verto.Vcp.Sms.SmsMessage smsMessage)

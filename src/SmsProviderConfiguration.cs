@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+
+namespace EvreVex.Vcp.Sms
+{
+    public class SmsProviderConfiguration : Dictionary<string, string>
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using Verto.Vcp.Modularity;
+
+namespace EvreVex.Vcp.Sms
+{
+    public class VcpSmsAbstractionsModule: VcpModule
+    {
+    }
+}
