@@ -12,9 +12,9 @@ namespace EvreVex.Vcp.Sms
     {
         public override void ConfigureServices(ServiceConfigurationContext context)
         {
-            var _config = context.Services.GetConfiguration();
+            var configuration = context.Services.GetConfiguration();
             // Store options bind from the "Vcp:Sms" configuration section.
-            Configure<VcpDefaultSmsProviderStoreOptions>(_config.GetSection("Vcp:Sms"));
+            Configure<VcpDefaultSmsProviderStoreOptions>(configuration.GetSection("Vcp:Sms"));
 
             context.Services.AddAutoMapperObjectMapper<VcpSmsModule>();
             Configure<VcpAutoMapperOptions>(options =>
