@@ -33,7 +33,7 @@ namespace EvreVex.Vcp.Sms
             _lazyProviders = new Lazy<List<ISmsProvider>>(
                 () => Options
                     .GetProviders()
-                    .Select(c => serviceProvider.GetRequiredService(c) as ISmsProvider)!.ToList(),
+                    .Select(c => serviceProvider.GetRequiredService(c) as ISmsProvider).ToList(),
                 isThreadSafe: true
             );
         }
@@ -90,8 +90,7 @@ namespace EvreVex.Vcp.Sms
 
         protected virtual async Task<IList<ISmsProvider>> GetProvidersAsync(SmsMessage message)
         {
-            var resolveAsync = await SmsProviderStore.ResolveAsync(message);
-            var providerNames = resolveAsync;
+            var providerNames = await SmsProviderStore.ResolveAsync(message);
             Logger.LogDebug("Sms: phoneNumber '{0}' resolved providers '{1}'", message.PhoneNumber, providerNames.JoinAsString(","));
 
             // Names not matching any registered provider are ignored, and the order follows the
