@@ -1,21 +1,25 @@
-// Does the host's part, as a Verto.Vcp application's start would, and sends the command line's message.
+// Starts an ABP application on the example's appsettings.json and sends the command line's message.
 using System;
 using System.Threading.Tasks;
 using EvreVex.Vcp.Sms.Example;
-using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
-using Verto.Vcp;
-using Verto.Vcp.DependencyInjection;
-using Verto.Vcp.Modularity;
-using Verto.Vcp.Sms;
+using Volo.Abp;
+using Volo.Abp.DependencyInjection;
+using Volo.Abp.Modularity;
+using Volo.Abp.Sms;
 
-var configuration = new ConfigurationBuilder().SetBasePath(AppContext.BaseDirectory).AddJsonFile("appsettings.json").Build();
-await VcpApplicationFactory.Create<ExampleModule>(configuration).GetRequiredService<ISmsSender>().SendAsync(new SmsMessage(args[0], args[1]));
+using var application = await AbpApplicationFactory.CreateAsync<ExampleModule>(options =>
+{
+    options.UseAutofac();
+    options.Configuration.BasePath = AppContext.BaseDirectory;
+});
+await application.InitializeAsync();
+await application.ServiceProvider.GetRequiredService<ISmsSender>().SendAsync(new SmsMessage(args[0], args[1]));
 
 namespace EvreVex.Vcp.Sms.Example
 {
     [DependsOn(typeof(VcpSmsModule))]
-    public class ExampleModule: VcpModule
+    public class ExampleModule: AbpModule
     {
         public override void ConfigureServices(ServiceConfigurationContext context)
         {

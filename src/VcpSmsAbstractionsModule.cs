@@ -1,8 +1,10 @@
-using Verto.Vcp.Modularity;
+using Volo.Abp.AutoMapper;
+using Volo.Abp.Modularity;
 
 namespace EvreVex.Vcp.Sms
 {
-    public class VcpSmsAbstractionsModule: VcpModule
+    [DependsOn(typeof(AbpAutoMapperModule))]
+    public class VcpSmsAbstractionsModule: AbpModule
     {
     }
 }

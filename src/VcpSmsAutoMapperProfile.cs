@@ -1,5 +1,5 @@
 using AutoMapper;
-using Verto.Vcp.Sms;
+using Volo.Abp.Sms;
 
 
 namespace EvreVex.Vcp.Sms
@@ -9,7 +9,7 @@ namespace EvreVex.Vcp.Sms
         public VcpSmsAutoMapperProfile()
         {
             // Maps the platform message into this module's own SmsMessage form.
-            CreateMap<Verto.Vcp.Sms.SmsMessage, SmsMessage>();
+            CreateMap<Volo.Abp.Sms.SmsMessage, SmsMessage>();
         }
     }
 }

@@ -1,14 +1,14 @@
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using EvreVex.Vcp.Sms.ConfigurationStore;
-using Verto.Vcp.AutoMapper;
-using Verto.Vcp.Modularity;
+using Volo.Abp.AutoMapper;
+using Volo.Abp.Modularity;
 
 
 namespace EvreVex.Vcp.Sms
 {
     [DependsOn(typeof(VcpSmsAbstractionsModule))]
-    public class VcpSmsModule: VcpModule
+    public class VcpSmsModule: AbpModule
     {
         public override void ConfigureServices(ServiceConfigurationContext context)
         {
@@ -17,7 +17,7 @@ namespace EvreVex.Vcp.Sms
             Configure<VcpDefaultSmsProviderStoreOptions>(configuration.GetSection("Vcp:Sms"));
 
             context.Services.AddAutoMapperObjectMapper<VcpSmsModule>();
-            Configure<VcpAutoMapperOptions>(options =>
+            Configure<AbpAutoMapperOptions>(options =>
             {
                 // Validation makes a missing or incomplete map fail at startup rather than on
                 // first send.

@@ -5,8 +5,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Verto.Vcp;
-using Verto.Vcp.DependencyInjection;
+using Volo.Abp;
+using Volo.Abp.DependencyInjection;
 using IServiceProvider = System.IServiceProvider;
 
 namespace EvreVex.Vcp.Sms

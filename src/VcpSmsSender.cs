@@ -4,9 +4,9 @@ using System.Threading.Tasks;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Logging.Abstractions;
-using Verto.Vcp.DependencyInjection;
-using Verto.Vcp.ObjectMapping;
-using Verto.Vcp.Sms;
+using Volo.Abp.DependencyInjection;
+using Volo.Abp.ObjectMapping;
+using Volo.Abp.Sms;
 
 namespace EvreVex.Vcp.Sms
 {
@@ -19,7 +19,7 @@ namespace EvreVex.Vcp.Sms
         /// <summary>
         /// Set by property injection; the members below fail if it is never assigned.
         /// </summary>
-        public IVcpLazyServiceProvider LazyServiceProvider { get; set; } = null!;
+        public IAbpLazyServiceProvider LazyServiceProvider { get; set; } = null!;
         protected ILoggerFactory? LoggerFactory => LazyServiceProvider.LazyGetRequiredService<ILoggerFactory>();
         /// <summary>
         /// Falls back to a no-op logger when the factory yields none.
@@ -43,10 +43,10 @@ namespace EvreVex.Vcp.Sms
             ObjectMapperContext = typeof(VcpSmsModule);
         }
 
-        public virtual async Task SendAsync(Verto.Vcp.Sms.SmsMessage smsMessage)
+        public virtual async Task SendAsync(Volo.Abp.Sms.SmsMessage smsMessage)
         {
             // The message is mapped first so the manager only sees the module's own type.
-            var message = ObjectMapper.Map<Verto.Vcp.Sms.SmsMessage, SmsMessage>(smsMessage);
+            var message = ObjectMapper.Map<Volo.Abp.Sms.SmsMessage, SmsMessage>(smsMessage);
             await SmsProviderManager.SendAsync(message);
         }
     }

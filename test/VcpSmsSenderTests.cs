@@ -3,16 +3,16 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
-using Verto.Vcp;
-using Verto.Vcp.DependencyInjection;
-using Verto.Vcp.Modularity;
-using Verto.Vcp.Sms;
+using Volo.Abp;
+using Volo.Abp.DependencyInjection;
+using Volo.Abp.Modularity;
+using Volo.Abp.Sms;
 using Xunit;
 
 namespace EvreVex.Vcp.Sms.Tests
 {
     [DependsOn(typeof(VcpSmsModule))]
-    public class TestModule: VcpModule
+    public class TestModule: AbpModule
     {
         public override void ConfigureServices(ServiceConfigurationContext context)
         {
@@ -48,11 +48,17 @@ namespace EvreVex.Vcp.Sms.Tests
         private IServiceProvider Start(params string[] names)
         {
             foreach (var name in names) _configuration[$"Vcp:Sms:Providers:{name}:Signature"] = name;
-            return VcpApplicationFactory.Create<TestModule>(_configuration);
+            var application = AbpApplicationFactory.Create<TestModule>(options =>
+            {
+                options.UseAutofac();
+                options.Services.ReplaceConfiguration(_configuration);
+            });
+            application.Initialize();
+            return application.ServiceProvider;
         }
 
         private static Task Send(IServiceProvider application) =>
-            application.GetRequiredService<ISmsSender>().SendAsync(new Verto.Vcp.Sms.SmsMessage("+1555", "Hi"));
+            application.GetRequiredService<ISmsSender>().SendAsync(new Volo.Abp.Sms.SmsMessage("+1555", "Hi"));
 
         [Fact]
         public async Task Sends_through_the_named_provider_with_its_settings()

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Microsoft.Extensions.Options;
-using Verto.Vcp.DependencyInjection;
+using Volo.Abp.DependencyInjection;
 
 namespace EvreVex.Vcp.Sms.ConfigurationStore
 {
