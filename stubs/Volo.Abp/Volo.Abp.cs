@@ -1,6 +1,5 @@
 // Stand-in for the parts of the ABP framework that no registry serves (Volo.Abp.Sms, .ObjectMapping, .AutoMapper and
 // .Autofac): the members this project calls, handing the work on to Volo.Abp.Core, AutoMapper and Autofac.
-using System;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Threading.Tasks;
@@ -10,7 +9,6 @@ using Autofac.Extensions.DependencyInjection;
 using AutoMapper;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Options;
-using Volo.Abp.AutoMapper;
 using Volo.Abp.Modularity;
 using Volo.Abp.ObjectMapping;
 
